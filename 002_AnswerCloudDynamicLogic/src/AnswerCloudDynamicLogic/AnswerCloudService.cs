@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Diagnostics;
+using System.Linq;
 using AnswerCloudKnownObjects;
 using astr = AnswerCloudKnownObjects.StatUtil;
 using atyp=AnswerCloudKnownObjects.enums;
@@ -189,6 +190,10 @@ namespace AnswerCloudDynamicLogic
 								count = int.Parse(parms[3].ToString());
 							}
 							int value = int.Parse(parms[1].ToString());
+							string[] words = text2.Split(' ');
+							// GroupBy keeps first appearance order, and the stable sorts keep it for
+							// equal counts.
+							var counted = words.GroupBy(w => w).Where(g => g.Count() >= count);
 							if (parms.Length > 2 && parms[2].ToString() == "MostCommonWords")
 							{
 							}
@@ -196,6 +201,16 @@ namespace AnswerCloudDynamicLogic
 							{
 								value = int.Parse(parms[1].ToString());
 								num3 = 0;
+								counted = counted.OrderByDescending(g => g.Count());
+							}
+							else
+							{
+								table = dataTable;
+								counted = counted.OrderBy(g => g.Count());
+							}
+							foreach (var g in counted.Take(value))
+							{
+								table.Rows.Add(g.Key, Math.Round(100.0 * g.Count() / words.Length, 2), g.Count());
 							}
 						}
 						else

@@ -1,0 +1,12 @@
+namespace AnswerCloudKnownObjects.enums
+{
+	public enum RequestType
+	{
+		Ping,
+		InitClassifier,
+		SkepticClassify,
+		Statistics,
+		ValidateWord,
+		WordsStatistics
+	}
+}
