@@ -21,11 +21,12 @@ namespace AnswerCloudDynamicLogic
 			string[] words = Regex.Split(parms[0].ToString().ToLower(), @"[^\p{L}\p{Nd}]+").Where(w => w != "").ToArray();
 			Dictionary<string, int>[] counts = { CountRegistry.FirstCounts, CountRegistry.SecondCounts, CountRegistry.ThirdCounts };
 			int distinct = counts.SelectMany(c => c.Keys).Distinct().Count();
+			int[] totals = counts.Select(c => c.Values.Sum()).ToArray();
 			// Add-one smoothing: log((count in the category + 1) / (category total + distinct words)).
 			var scores = new[] { "First", "Second", "Third" }.Select((name, i) => new
 			{
 				name,
-				score = words.Sum(w => Math.Log(((counts[i].TryGetValue(w, out int count) ? count : 0) + 1.0) / (counts[i].Values.Sum() + distinct)))
+				score = words.Sum(w => Math.Log(((counts[i].TryGetValue(w, out int count) ? count : 0) + 1.0) / (totals[i] + distinct)))
 			});
 			DataTable table = Result.Tables.Add("SkepticClassify");
 			table.Columns.Add("category");
