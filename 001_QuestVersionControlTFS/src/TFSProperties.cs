@@ -94,7 +94,11 @@ namespace Quest.VersionControl.TFS
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // Built from the same five fields that Equals compares, so equal instances hash alike.
+            int hash = lastLinkChecked.GetHashCode();
+            foreach (string s in new string[] { workspaceName, lastAction, lastProject, lastQuery })
+                hash = unchecked(hash * 31 + (s == null ? 0 : s.GetHashCode()));
+            return hash;
         }
         #endregion        
     }
