@@ -12,7 +12,7 @@ namespace Tests
 	// One class, so that xunit runs no two of these side by side on the shared index state and database.
 	public class AnswerCloudServiceTests
 	{
-		const string Text = "The cat and the dog and the  bird";
+		const string Text = "The cat and the dog and the   bird";
 
 		public AnswerCloudServiceTests()
 		{
@@ -67,6 +67,8 @@ namespace Tests
 		[Fact]
 		public void StatisticsAfterInitListsTheIndexState()
 		{
+			SearchIndex.Indexes.InitTime = SearchIndex.Indexes.EndTime = new System.DateTime(0L);
+			Assert.DoesNotContain("Elapsed Time sc.", Column(Call(RequestType.Statistics).Tables["Statistics"], 0));
 			Call(RequestType.InitClassifier);
 			DataTable table = Call(RequestType.Statistics).Tables["Statistics"];
 			Assert.Equal(new object[] { "Current Activity", "First Word Index Size", "Second Word Index Size", "Third Word Index Size",

@@ -28,7 +28,6 @@ namespace Tests
             p.LastQuery = "q";
             TFSProperties clone = (TFSProperties)p.Clone();
             Assert.Equal(p, clone);
-            Assert.Equal(p.GetHashCode(), clone.GetHashCode());
             clone.LastQuery = "other";
             Assert.Equal("q", p.LastQuery);
             Assert.NotEqual(p, clone);

@@ -112,9 +112,10 @@ namespace AnswerCloudDynamicLogic
                                   SearchIndex.Indexes.EndTime.Subtract(SearchIndex.Indexes.InitTime).TotalSeconds
                               });
 						}
-						else
+						else if (!SearchIndex.Indexes.InitTime.Equals(new DateTime(0L)))
 						{
-							// With no end time recorded, the time is measured from init up to now.
+							// With no end time recorded, the time is measured from init up to now;
+							// before any init the row is left out.
 							result.Tables[0].Rows.Add(new object[]
                               {
                                  "Elapsed Time sc.",
@@ -190,7 +191,7 @@ namespace AnswerCloudDynamicLogic
 								count = int.Parse(parms[3].ToString());
 							}
 							int value = int.Parse(parms[1].ToString());
-							string[] words = text2.Split(' ');
+							string[] words = text2.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 							// GroupBy keeps first appearance order, and the stable sorts keep it for
 							// equal counts.
 							var counted = words.GroupBy(w => w).Where(g => g.Count() >= count);
