@@ -19,7 +19,7 @@ namespace AnswerCloudDynamicLogic
 				// Starts empty so the ValidateWord and WordsStatistics branches have a set to
 				// fill; the other branches replace it.
 				result = new DataSet();
-				int count;
+				int minimumCount;
 				if (RequestType == atyp.RequestType.SkepticClassify)
 				{
 					result = new SkepticClassifier(parms).Result;
@@ -135,8 +135,8 @@ namespace AnswerCloudDynamicLogic
 								object[] dr;
 								dr = new object[SearchIndex.Indexes.ErrorsTable.Columns.Count];
 								// With zero error columns this is -1, so the copy loop never runs.
-								int num2 = SearchIndex.Indexes.ErrorsTable.Columns.Count - 1;
-								for (int i = 0; i <= num2; i++)
+								int lastColumn = SearchIndex.Indexes.ErrorsTable.Columns.Count - 1;
+								for (int i = 0; i <= lastColumn; i++)
 								{
 									// Values are copied by column position into message, stack and
 									// info, in that order.
@@ -158,8 +158,8 @@ namespace AnswerCloudDynamicLogic
 					{
 						// Null parameters check the empty string; an empty array throws and ends
 						// in the error data set.
-						string text = (parms == null) ? "" :parms[0].ToString();
-						DictionariesLookup.ValidateWordAgainstDictionaries(text, ref result);
+						string word = (parms == null) ? "" :parms[0].ToString();
+						DictionariesLookup.ValidateWordAgainstDictionaries(word, ref result);
 					}
 					else
 					{
@@ -167,7 +167,7 @@ namespace AnswerCloudDynamicLogic
 						{
 							// Each pair of spaces becomes one in a single pass, so four spaces
 							// leave two.
-							string text2 = parms[0].ToString().Replace("  ", " ").Trim().ToLower();
+							string text = parms[0].ToString().Replace("  ", " ").Trim().ToLower();
 							table = new DataTable();
 							table.Columns.Add("name");
 							table.Columns.Add("value");
@@ -178,38 +178,38 @@ namespace AnswerCloudDynamicLogic
 							table.Columns[0].ColumnName = "Word";
 							table.Columns[1].ColumnName = "Percent";
 							table.Columns.Add("Count");
-							DataTable dataTable = new DataTable();
-							dataTable.TableName = "WordsStatisticsLeastCommon";
-							dataTable.Columns.Add("Word");
-							dataTable.Columns.Add("Percent");
-							dataTable.Columns.Add("Count");
-							result.Tables.Add(dataTable);
-							count = 0;
+							DataTable leastCommonTable = new DataTable();
+							leastCommonTable.TableName = "WordsStatisticsLeastCommon";
+							leastCommonTable.Columns.Add("Word");
+							leastCommonTable.Columns.Add("Percent");
+							leastCommonTable.Columns.Add("Count");
+							result.Tables.Add(leastCommonTable);
+							minimumCount = 0;
 							int num3 = 0;
 							if (parms.Length > 3)
 							{
-								count = int.Parse(parms[3].ToString());
+								minimumCount = int.Parse(parms[3].ToString());
 							}
-							int value = int.Parse(parms[1].ToString());
-							string[] words = text2.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+							int wordsToList = int.Parse(parms[1].ToString());
+							string[] words = text.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 							// GroupBy keeps first appearance order, and the stable sorts keep it for
 							// equal counts.
-							var counted = words.GroupBy(w => w).Where(g => g.Count() >= count);
+							var counted = words.GroupBy(w => w).Where(g => g.Count() >= minimumCount);
 							if (parms.Length > 2 && parms[2].ToString() == "MostCommonWords")
 							{
 							}
 							if (parms.Length <= 2 || parms[2].ToString() != "LeastCommonWords")
 							{
-								value = int.Parse(parms[1].ToString());
+								wordsToList = int.Parse(parms[1].ToString());
 								num3 = 0;
 								counted = counted.OrderByDescending(g => g.Count());
 							}
 							else
 							{
-								table = dataTable;
+								table = leastCommonTable;
 								counted = counted.OrderBy(g => g.Count());
 							}
-							foreach (var g in counted.Take(value))
+							foreach (var g in counted.Take(wordsToList))
 							{
 								table.Rows.Add(g.Key, Math.Round(100.0 * g.Count() / words.Length, 2), g.Count());
 							}
