@@ -3,7 +3,6 @@ using System.Data;
 using System.Diagnostics;
 using System.Linq;
 using AnswerCloudKnownObjects;
-using astr = AnswerCloudKnownObjects.StatUtil;
 using atyp=AnswerCloudKnownObjects.enums;
 
 namespace AnswerCloudDynamicLogic
@@ -185,7 +184,6 @@ namespace AnswerCloudDynamicLogic
 							leastCommonTable.Columns.Add("Count");
 							result.Tables.Add(leastCommonTable);
 							minimumCount = 0;
-							int num3 = 0;
 							if (parms.Length > 3)
 							{
 								minimumCount = int.Parse(parms[3].ToString());
@@ -195,13 +193,8 @@ namespace AnswerCloudDynamicLogic
 							// GroupBy keeps first appearance order, and the stable sorts keep it for
 							// equal counts.
 							var counted = words.GroupBy(w => w).Where(g => g.Count() >= minimumCount);
-							if (parms.Length > 2 && parms[2].ToString() == "MostCommonWords")
-							{
-							}
 							if (parms.Length <= 2 || parms[2].ToString() != "LeastCommonWords")
 							{
-								wordsToList = int.Parse(parms[1].ToString());
-								num3 = 0;
 								counted = counted.OrderByDescending(g => g.Count());
 							}
 							else
