@@ -67,7 +67,7 @@ namespace Tests
 		[Fact]
 		public void StatisticsAfterInitListsTheIndexState()
 		{
-			SearchIndex.Indexes.InitTime = SearchIndex.Indexes.EndTime = new System.DateTime(0L);
+			SearchIndex.Indexes.InitTime = SearchIndex.Indexes.EndTime = System.DateTime.MinValue;
 			Assert.DoesNotContain("Elapsed Time sc.", Column(Call(RequestType.Statistics).Tables["Statistics"], 0));
 			Call(RequestType.InitClassifier);
 			DataTable table = Call(RequestType.Statistics).Tables["Statistics"];

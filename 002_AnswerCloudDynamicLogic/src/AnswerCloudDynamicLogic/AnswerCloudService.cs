@@ -87,8 +87,8 @@ namespace AnswerCloudDynamicLogic
                               SearchIndex.Indexes.BulkLoadCount + " Load ms.",
                               SearchIndex.Indexes.BulkLoadTimeSpan.TotalMilliseconds
                           });
-						// A DateTime of zero ticks marks an unset time, and its row is left out.
-						if (!SearchIndex.Indexes.InitTime.Equals(new DateTime(0L)))
+						// DateTime.MinValue marks an unset time, and its row is left out.
+						if (!SearchIndex.Indexes.InitTime.Equals(DateTime.MinValue))
 						{
 							result.Tables[0].Rows.Add(new object[]
                               {
@@ -96,7 +96,7 @@ namespace AnswerCloudDynamicLogic
                                   SearchIndex.Indexes.InitTime.ToLongTimeString()
                               });
 						}
-						if (!SearchIndex.Indexes.EndTime.Equals(new DateTime(0L)))
+						if (!SearchIndex.Indexes.EndTime.Equals(DateTime.MinValue))
 						{
 							result.Tables[0].Rows.Add(new object[]
                               {
@@ -111,7 +111,7 @@ namespace AnswerCloudDynamicLogic
                                   SearchIndex.Indexes.EndTime.Subtract(SearchIndex.Indexes.InitTime).TotalSeconds
                               });
 						}
-						else if (!SearchIndex.Indexes.InitTime.Equals(new DateTime(0L)))
+						else if (!SearchIndex.Indexes.InitTime.Equals(DateTime.MinValue))
 						{
 							// With no end time recorded, the time is measured from init up to now;
 							// before any init the row is left out.

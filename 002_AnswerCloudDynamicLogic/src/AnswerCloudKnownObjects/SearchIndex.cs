@@ -5,7 +5,7 @@ using System.Data;
 namespace AnswerCloudKnownObjects
 {
 	// The index state shared by all requests: SkepticClassifier.LoadFromDB fills it and the
-	// Statistics request reports it. A DateTime of zero ticks means unset.
+	// Statistics request reports it. DateTime.MinValue means unset.
 	public class SearchIndex
 	{
 		public static readonly SearchIndex Indexes = new SearchIndex();
